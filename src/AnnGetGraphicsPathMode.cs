@@ -1,0 +1,10 @@
+namespace Ellalin.Metrology.Controls.Annotations
+{
+    public enum AnnGetGraphicsPathMode 
+    {
+        DrawObject,
+        HitTest,
+        Bound,
+        RunMode
+    }
+}

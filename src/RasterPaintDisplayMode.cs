@@ -1,0 +1,10 @@
+namespace Ellalin.Metrology.Controls.Annotations
+{
+    public enum RasterPaintDisplayMode
+    {
+        /// <summary>
+        /// Only a single mode is defined.
+        /// </summary>
+        ScaleToGray,
+    }
+}
