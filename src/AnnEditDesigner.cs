@@ -291,7 +291,7 @@ namespace Ellalin.Metrology.Controls.Annotations
 			return false;
 		}
 
-		private AnnPoint rotationOrigin = null;
+		private AnnPoint rotationOrigin;
 		/// <summary>
 		/// Gets or sets a point for the rotation.
 		/// </summary>
@@ -313,8 +313,8 @@ namespace Ellalin.Metrology.Controls.Annotations
 
 		private bool isWorking = false;
 		private AnnEditDesignerOperation operation = AnnEditDesignerOperation.None;
-		private AnnPoint startPoint = null;
-		private AnnPoint startOrigin = null;
+		private AnnPoint startPoint;
+		private AnnPoint startOrigin;
 		/// <summary>
 		/// Handles the MouseDown messages.
 		/// </summary>
