@@ -107,16 +107,23 @@ namespace Ellalin.Metrology.Controls.Annotations
 			case AnnUnit.Inch:
 				value *= dpi;
 				goto case AnnUnit.Pixel;
+			// Point goes through pixels the same way, at 72 points to the inch. Example: at 96
+			// dpi, 9 points is 12 pixels.
+			case AnnUnit.Point:
+				value = value * dpi / 72f;
+				goto case AnnUnit.Pixel;
 			case AnnUnit.Pixel:
 				switch(dstUnit){
 				case AnnUnit.Inch:
 					value /= dpi;
 					goto case AnnUnit.Pixel;
+				case AnnUnit.Point:
+					value = value * 72f / dpi;
+					goto case AnnUnit.Pixel;
 				case AnnUnit.Pixel:
 					break;
 				default: 
-					// Only Inch and Pixel are handled; any other unit pair throws unless source
-					// and target are equal.
+					// Pixel, Inch and Point are handled; a unit outside AnnUnit throws.
 					throw new Exception("The method or operation is not implemented."); 
 				}
 				break;
