@@ -28,6 +28,8 @@ namespace Ellalin.Metrology.Controls.Annotations
 
             this.tickMarksLength = new AnnLength( 10.0f , AnnUnit.Pixel );
             this.gaugeLength = new AnnLength( 10.0f , AnnUnit.Pixel );
+            // The length label is drawn and measured with this font.
+            this.Font = new AnnFont( FontFamily.GenericSansSerif , new AnnLength( 10.0f , AnnUnit.Point ) , FontStyle.Regular );
         }
 
         protected AnnRulerObject( SerializationInfo info , StreamingContext context )
@@ -59,6 +61,14 @@ namespace Ellalin.Metrology.Controls.Annotations
         protected override AnnObject Create()
         {
             return new AnnRulerObject();
+        }
+
+        /// <summary>
+        /// A ruler draws its length label with the font, so it takes one, unlike a line.
+        /// </summary>
+        public override bool SupportsFont
+        {
+            get { return true; }
         }
 
         public override GraphicsPath GetGraphicsPath(AnnGetGraphicsPathMode mode)
@@ -147,10 +157,10 @@ namespace Ellalin.Metrology.Controls.Annotations
         {
             object hitValue = base.HitTest( testPoint , buffer , testBounds );
 
-            if ( hitValue != null )
+            if ( hitValue != null || !showLength )
                 return hitValue;
 
-            // Test the length string rectangle.
+            // Test the length string rectangle, which is there only when it is shown.
             using ( Matrix transform = PhysicalTransform )
             {
                 RectangleF rectLength = GetLengthRectangle(GetLengthString(), null, transform).ToRectangleF();

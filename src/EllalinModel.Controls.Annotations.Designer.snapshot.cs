@@ -442,6 +442,22 @@ namespace Ellalin.Metrology.Controls.Annotations
 		/// <param name="transform">The <see cref="Matrix"/></param>
 		protected virtual void DrawName( Graphics g, Matrix transform )
 		{
+			if ( string.IsNullOrEmpty( name ) || Font == null )
+				return;
+
+			// The name takes the colour of a solid brush, else that of the pen.
+			AnnSolidBrush sb = Brush as AnnSolidBrush;
+			if ( sb == null && Pen == null )
+				return;
+			Color color = ( sb != null ) ? sb.Color : Pen.Color;
+
+			AnnTransformer transformer = new AnnTransformer( UnitConverter, transform );
+			AnnPoint origin = transformer.PointToPhysical( Origin.ConvertTo( UnitConverter, AnnUnit.Pixel ) );
+			using ( Font font = Font.Create( g, UnitConverter ) )
+			using ( Brush brush = new SolidBrush( color ) )
+			{
+				g.DrawString( name, font, brush, origin.ToPointF() );
+			}
 		}
 		#endregion
 
@@ -1088,7 +1104,8 @@ namespace Ellalin.Metrology.Controls.Annotations
 			// point still gives something to draw and hit-test.
 			if ( sweepAngle == 0 )
 			{
-				path.AddLine( Origin.ToPointF(), GetPoint( startAngle ).ToPointF() );
+				path.AddLine( Origin.ConvertTo( UnitConverter, AnnUnit.Pixel ).ToPointF(),
+					GetPoint( startAngle ).ConvertTo( UnitConverter, AnnUnit.Pixel ).ToPointF() );
 			}
 			else
 			{

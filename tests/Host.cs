@@ -1,0 +1,80 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Ellalin.Metrology.Controls.Annotations.Tests
+{
+    /// <summary>
+    /// Joins the library's parts the way a host program does: a container with bounds and a unit
+    /// converter, drawn onto a bitmap, and designers owned by a control on a form.
+    /// </summary>
+    internal static class Host
+    {
+        public static AnnContainer Container(float dpi = 96f)
+        {
+            var container = new AnnContainer();
+            container.Bounds = new AnnRectangle(0, 0, 200, 200);
+            container.UnitConverter = new AnnUnitConverter(dpi, dpi);
+            return container;
+        }
+
+        public static Bitmap Draw(AnnContainer container)
+        {
+            var bmp = new Bitmap(200, 200);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                container.Draw(g);
+            }
+            return bmp;
+        }
+
+        public static AnnPen Pen(Color color, float width = 1f)
+        {
+            return new AnnPen(color, new AnnLength(width));
+        }
+
+        public static bool Is(Bitmap bmp, int x, int y, Color color)
+        {
+            return bmp.GetPixel(x, y).ToArgb() == color.ToArgb();
+        }
+
+        /// <summary>Counts the pixels in an area that are close to a colour.</summary>
+        public static int Count(Bitmap bmp, Rectangle area, Color color)
+        {
+            int n = 0;
+            for (int x = area.Left; x < area.Right; x++)
+                for (int y = area.Top; y < area.Bottom; y++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (System.Math.Abs(c.R - color.R) + System.Math.Abs(c.G - color.G) + System.Math.Abs(c.B - color.B) < 100)
+                        n++;
+                }
+            return n;
+        }
+
+        /// <summary>A control on a form, as the Owner of designers.</summary>
+        public static Control Owner()
+        {
+            var form = new Form();
+            form.ClientSize = new Size(200, 200);
+            var owner = new Panel();
+            owner.Dock = DockStyle.Fill;
+            form.Controls.Add(owner);
+            form.CreateControl();
+            return owner;
+        }
+
+        public static T Designer<T>(AnnContainer container) where T : AnnDesigner, new()
+        {
+            var designer = new T();
+            designer.Owner = Owner();
+            designer.Container = container;
+            return designer;
+        }
+
+        public static MouseEventArgs Mouse(int x, int y, MouseButtons button = MouseButtons.Left)
+        {
+            return new MouseEventArgs(button, 1, x, y, 0);
+        }
+    }
+}
