@@ -59,6 +59,8 @@ namespace Ellalin.Metrology.Controls.Annotations
 				delegate (object sender, RasterCollectionEventArgs e)
 				{
 					(e.Object as AnnObject).Group = this;
+					// A child reads its unit converter and background image from the container.
+					(e.Object as AnnObject).Container = Container;
 				});
 			
 			this.objects.ItemRemoved += new EventHandler<RasterCollectionEventArgs>(
@@ -66,6 +68,20 @@ namespace Ellalin.Metrology.Controls.Annotations
 				{
 					(e.Object as AnnObject).Group = null;
 				});
+		}
+
+		/// <summary>
+		/// Gets or sets the container of the group, which is handed on to every object in it.
+		/// </summary>
+		public override AnnContainer Container
+		{
+			get { return base.Container; }
+			set
+			{
+				base.Container = value;
+				foreach (AnnObject obj in objects)
+					obj.Container = value;
+			}
 		}
 
 		/// <summary>
@@ -180,7 +196,9 @@ namespace Ellalin.Metrology.Controls.Annotations
 				// The child transform comes first, then the given transform. The cloned matrix
 				// here is never disposed.
 				xfm.Multiply(transform, MatrixOrder.Append);
-				invalidRect = Rectangle.Union(invalidRect, obj.GetInvalidRectangleUsingTransform(xfm));
+				// The first child's rectangle is the start, so the union does not reach (0,0).
+				Rectangle childRect = obj.GetInvalidRectangleUsingTransform(xfm);
+				invalidRect = invalidRect.IsEmpty ? childRect : Rectangle.Union(invalidRect, childRect);
 			}
 			return invalidRect;
 		}
@@ -200,6 +218,24 @@ namespace Ellalin.Metrology.Controls.Annotations
 				// GetInvalidRectangleUsingTransform.
 				xfm.Multiply(transform, MatrixOrder.Append);
 				obj.Draw(g, xfm);
+			}
+		}
+
+		/// <summary>
+		/// Draws the outlines of the objects in the group, each with its own pen, using a
+		/// transform matrix.
+		/// </summary>
+		/// <param name="g">The graphics surface on which to draw.</param>
+		/// <param name="transform">The transform to use when drawing.</param>
+		protected override void DrawObjectOutline(System.Drawing.Graphics g, Matrix transform)
+		{
+			foreach (AnnObject obj in objects) 
+			{
+				using (Matrix xfm = obj.Transform.Clone())
+				{
+					xfm.Multiply(transform, MatrixOrder.Append);
+					obj.DrawOutline(g, xfm);
+				}
 			}
 		}
 

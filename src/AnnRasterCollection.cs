@@ -177,6 +177,7 @@ namespace Ellalin.Metrology.Controls.Annotations
 		/// <summary>
 		/// Occurs after an item has been added to the collection.
 		/// </summary>
+		[field: NonSerialized]
 		public event EventHandler<RasterCollectionEventArgs> ItemAdded;
 		internal virtual void OnItemAdded(object sender, RasterCollectionEventArgs e)
 		{
@@ -188,6 +189,7 @@ namespace Ellalin.Metrology.Controls.Annotations
 		/// <summary>
 		/// Occurs after an item has been removed from the collection.
 		/// </summary>
+		[field: NonSerialized]
 		public event EventHandler<RasterCollectionEventArgs> ItemRemoved;
 		internal virtual void OnItemRemoved(object sender, RasterCollectionEventArgs e)
 		{

@@ -1,5 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace Ellalin.Metrology.Controls.Annotations.Tests
@@ -57,6 +59,48 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             container.Objects.Add(pie);
             using (GraphicsPath path = pie.GetGraphicsPath(AnnGetGraphicsPathMode.DrawObject))
                 Assert.Equal(new[] { new PointF(96, 72), new PointF(144, 72) }, path.PathPoints);
+        }
+
+        [Fact]
+        public void SavesAndLoadsAContainersObjects()
+        {
+            AnnContainer container = Host.Container();
+            var group = new AnnGroupObject();
+            var ellipse = new AnnEllipseObject();
+            ellipse.Bounds = new AnnRectangle(10, 10, 40, 20);
+            ellipse.Pen = Host.Pen(Color.Red, 2f);
+            ellipse.Name = "ellipse";
+            group.Objects.Add(ellipse);
+            group.Translate(5, 0);
+            var ruler = new AnnRulerObject();
+            ruler.StartPoint = new AnnPoint(20, 100);
+            ruler.EndPoint = new AnnPoint(120, 100);
+            ruler.MeasurementUnit = AnnUnit.Inch;
+            container.Objects.Add(group);
+            container.Objects.Add(ruler);
+
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, container.Objects);
+            stream.Position = 0;
+            var loaded = (AnnObjectCollection)new BinaryFormatter().Deserialize(stream);
+
+            AnnContainer other = Host.Container();
+            foreach (AnnObject obj in loaded)
+                other.Objects.Add(obj);
+            var loadedGroup = Assert.IsType<AnnGroupObject>(other.Objects[0]);
+            var loadedEllipse = Assert.IsType<AnnEllipseObject>(loadedGroup.Objects[0]);
+            Assert.Equal("ellipse", loadedEllipse.Name);
+            Assert.Equal(ellipse.Bounds.ToRectangleF(), loadedEllipse.Bounds.ToRectangleF());
+            Assert.Equal(2f, loadedEllipse.Pen.Width.Value);
+            Assert.Equal(5f, loadedGroup.Transform.OffsetX);
+            var loadedRuler = Assert.IsType<AnnRulerObject>(other.Objects[1]);
+            Assert.Equal(AnnUnit.Inch, loadedRuler.MeasurementUnit);
+            Assert.Equal(ruler.EndPoint.ToPointF(), loadedRuler.EndPoint.ToPointF());
+            // A loaded group still takes new objects and hands them its container.
+            var line = new AnnLineObject();
+            loadedGroup.Objects.Add(line);
+            Assert.Same(loadedGroup, line.Group);
+            Assert.Same(other, line.Container);
         }
     }
 }
