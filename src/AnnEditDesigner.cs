@@ -77,6 +77,16 @@ namespace Ellalin.Metrology.Controls.Annotations
 			}
 		}
 
+		/// <summary>
+		/// Occurs when the edit object is scaled.
+		/// </summary>
+		public event EventHandler<AnnEditDesignerScaledEventArgs> Scaled;
+		protected void OnScale(AnnEditDesignerScaledEventArgs e){
+			if(Scaled != null){
+				Scaled(this, e);
+			}
+		}
+
 		#endregion
 		#region Public properties
 
@@ -237,6 +247,15 @@ namespace Ellalin.Metrology.Controls.Annotations
 			// Control points are drawn at physical positions; ControlPointsLocation must return at
 			// least ControlPoints.Count entries, in the same order as the collection.
 			using(Matrix matrix = this.EditObject.PhysicalTransform){
+				// The frame is the bounding rectangle of the edit object, placed like the object.
+				if(framePen != null){
+					using(GraphicsPath frame = new GraphicsPath())
+					using(Pen pen = framePen.Create(base.UnitConverter)){
+						frame.AddRectangle(this.EditObject.BoundingRectangle.ToRectangleF());
+						frame.Transform(matrix);
+						e.Graphics.DrawPath(pen, frame);
+					}
+				}
 				AnnTransformer transformer = new AnnTransformer(base.UnitConverter, matrix);
 				AnnPoint[] points = transformer.PointToPhysical(this.ControlPointsLocation);
 				for(int i = 0; i < controlPoints.Count; i ++){
@@ -459,7 +478,16 @@ namespace Ellalin.Metrology.Controls.Annotations
 			// The cursor clip starts before Edit(Start) is raised, so handlers already run with
 			// the clip in place.
 			base.StartClipCursor(base.ClipCursorRectangle);
-			OnEdit(new AnnEditDesignerEventArgs(this.EditObject, this.operation, this.controlPointIndex, this.hitTestObject, AnnDesignerOperationStatus.Start));
+			AnnEditDesignerEventArgs e = new AnnEditDesignerEventArgs(this.EditObject, this.operation, this.controlPointIndex, this.hitTestObject, AnnDesignerOperationStatus.Start);
+			OnEdit(e);
+			// A handler that cancels the start leaves no operation running, so the object is not
+			// changed.
+			if(e.Cancel){
+				isWorking = false;
+				EndClipCursor();
+				this.operation = AnnEditDesignerOperation.None;
+				return false;
+			}
 			return true;
 		}
 
@@ -472,8 +500,13 @@ namespace Ellalin.Metrology.Controls.Annotations
 			if(!isWorking){
 				return false;
 			}
-			OnEdit(new AnnEditDesignerEventArgs(this.EditObject, this.operation, this.controlPointIndex, this.hitTestObject, AnnDesignerOperationStatus.Working));
+			AnnEditDesignerEventArgs e = new AnnEditDesignerEventArgs(this.EditObject, this.operation, this.controlPointIndex, this.hitTestObject, AnnDesignerOperationStatus.Working);
+			OnEdit(e);
 			base.Owner.Invalidate(rcInvalid);
+			// A handler that cancels a step ends the operation as Cancel does.
+			if(e.Cancel){
+				Cancel();
+			}
 			return true;
 		}
        

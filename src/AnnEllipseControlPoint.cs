@@ -12,8 +12,14 @@ namespace Ellalin.Metrology.Controls.Annotations
     public class AnnEllipseControlPoint : AnnRectangleControlPoint
     {
         /// <summary>
-        /// Only the deserialising constructor is declared, so this class has no public
-        /// parameterless constructor.
+        /// Defines a circular control point.
+        /// </summary>
+        public AnnEllipseControlPoint()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the control point from serialized data.
         /// </summary>
         protected AnnEllipseControlPoint(SerializationInfo info, StreamingContext context) : base(info, context)
         {

@@ -77,6 +77,8 @@ namespace Ellalin.Metrology.Controls.Annotations
         protected override void MoveControlPoint(int controlPointIndex, AnnPoint point)
         {
             AnnGroupObject group = EditObject as AnnGroupObject;
+            // Built before the group changes, from the same drag.
+            AnnEditDesignerScaledEventArgs scaled = new AnnEditDesignerScaledEventArgs(controlPointIndex, point, group);
             AnnRectangle r = group.BoundingRectangle;
             AnnPoint p = point.ConvertTo(UnitConverter, r.Unit);
             float l = r.Left;
@@ -168,6 +170,7 @@ namespace Ellalin.Metrology.Controls.Annotations
             // The same factor is used on both axes, around the fixed point mapped to physical
             // space.
             group.Scale(scaleRatio, scaleRatio, transformer.PointToPhysical(fixedPoint));
+            OnScale(scaled);
         }
     }
 }

@@ -78,9 +78,7 @@ namespace Ellalin.Metrology.Controls.Annotations
         private bool ChangePoint(MouseEventArgs e)
         {
             AnnPolylineObject polyline = this.DrawObject as AnnPolylineObject;
-            // Removes the trailing point by value; an equal point earlier in the list could be
-            // matched instead. Needs at least one point.
-            polyline.Points.Remove(polyline.Points[polyline.Points.Count - 1]);
+            polyline.Points.RemoveAt(polyline.Points.Count - 1);
             AddPoint(e);
             return true;
         }

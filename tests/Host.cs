@@ -72,6 +72,34 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             return designer;
         }
 
+        /// <summary>
+        /// An edit designer on an object, its control points filled with visible handles and
+        /// started, as a host does when the object is selected.
+        /// </summary>
+        public static T Edit<T>(AnnContainer container, AnnObject obj, AnnControlPoint handle = null) where T : AnnEditDesigner, new()
+        {
+            T designer = Designer<T>(container);
+            designer.EditObject = obj;
+            for (int i = 0; i < designer.ControlPoints.Count; i++)
+            {
+                AnnRectangleControlPoint point = handle as AnnRectangleControlPoint ?? new AnnRectangleControlPoint();
+                point.Size = new AnnSize(6, 6);
+                point.Pen = Pen(Color.Blue);
+                point.Brush = new AnnSolidBrush(Color.Yellow);
+                designer.ControlPoints[i] = point;
+            }
+            designer.Start();
+            return designer;
+        }
+
+        /// <summary>Presses the left button, moves and releases it, as the owner control reports.</summary>
+        public static void Drag(AnnDesigner designer, int x1, int y1, int x2, int y2)
+        {
+            designer.MouseDown(Mouse(x1, y1));
+            designer.MouseMove(Mouse(x2, y2));
+            designer.MouseUp(Mouse(x2, y2));
+        }
+
         public static MouseEventArgs Mouse(int x, int y, MouseButtons button = MouseButtons.Left)
         {
             return new MouseEventArgs(button, 1, x, y, 0);
