@@ -789,10 +789,13 @@ namespace Ellalin.Metrology.Controls.Annotations
                 // Picks the level just below the first one at or above the scale, or the last
                 // level when the scale is above all of them. At or below the first level it finds
                 // nothing.
-                if (zooms[i] >= existingscaleFactor && i != 0)
+                if (zooms[i] >= existingscaleFactor)
                 {
-                    PreviousZoomFound = true;
-                    PreviousZoom = zooms[i - 1];
+                    if (i != 0)
+                    {
+                        PreviousZoomFound = true;
+                        PreviousZoom = zooms[i - 1];
+                    }
                     break;
                 }
                 else if (i == zooms.Length - 1 && zooms[i] < existingscaleFactor)
