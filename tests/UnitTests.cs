@@ -42,5 +42,54 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
                 Assert.True(text.Width > 20 && text.Height > 10);
             }
         }
+
+        [Fact]
+        public void MapsLogicalAndPhysicalSpace()
+        {
+            var matrix = new Matrix(2, 0, 0, 2, 10, 20);
+            var transformer = new AnnTransformer(new AnnUnitConverter(), matrix);
+            // Points pass through pixels around the matrix and keep their unit.
+            AnnPoint physical = transformer.PointToPhysical(new AnnPoint(1, 1, AnnUnit.Inch));
+            Assert.Equal(AnnUnit.Inch, physical.Unit);
+            Assert.Equal(202f / 96, physical.X, 4);
+            Assert.Equal(212f / 96, physical.Y, 4);
+            AnnPoint logical = transformer.PointToLogical(physical);
+            Assert.Equal(1f, logical.X, 4);
+            Assert.Equal(1f, logical.Y, 4);
+            Assert.Equal(new RectangleF(10, 20, 20, 40),
+                transformer.RectangleToPhysical(new AnnRectangle(0, 0, 10, 20)).ToRectangleF());
+            Assert.Equal(new RectangleF(0, 0, 10, 20),
+                transformer.RectangleToLogical(new AnnRectangle(10, 20, 20, 40)).ToRectangleF());
+
+            var plain = new Transformer(matrix);
+            PointF[] points = { new PointF(1, 1) };
+            Assert.Equal(new[] { new PointF(12, 22) }, plain.PointToPhysical(points));
+            Assert.Equal(new PointF(1, 1), points[0]);
+            Assert.Equal(new PointF(1, 1), plain.PointToLogical(new PointF(12, 22)));
+            Assert.Equal(new RectangleF(10, 20, 20, 40), plain.RectangleToPhysical(new RectangleF(0, 0, 10, 20)));
+        }
+
+        [Fact]
+        public void SnapsToPixelsAnglesAndDiagonals()
+        {
+            var conv = new AnnUnitConverter();
+            AnnPoint p = AnnDesigner.SnapToPixel(new AnnPoint(10.6f, 10.2f), 1, conv, new Matrix());
+            Assert.Equal(new PointF(11, 10), p.ToPointF());
+            p = AnnDesigner.SnapToPixel(new AnnPoint(10.6f, 10.2f), 0.5f, conv, new Matrix());
+            Assert.Equal(new PointF(10.5f, 10), p.ToPointF());
+            // Snapping is to physical pixels: at scale 2 a logical half pixel.
+            p = AnnDesigner.SnapToPixel(new AnnPoint(10.3f, 0), 1, conv, new Matrix(2, 0, 0, 2, 0, 0));
+            Assert.Equal(10.5f, p.X, 4);
+
+            p = AnnDesigner.SnapToAngle(new AnnPoint(0, 0), new AnnPoint(10, 3), 45, conv, new Matrix());
+            Assert.Equal((float)System.Math.Sqrt(109), p.X, 3);
+            Assert.Equal(0f, p.Y, 3);
+            p = AnnDesigner.SnapToAngle(new AnnPoint(0, 0), new AnnPoint(10, 8), 45, conv, new Matrix());
+            Assert.Equal(p.X, p.Y, 3);
+
+            Assert.Equal(new PointF(4, -4), AnnDesigner.SnapToDiagonal(new AnnPoint(0, 0), new AnnPoint(10, -4)).ToPointF());
+            Assert.Equal(new PointF(-3, 3), AnnDesigner.SnapToDiagonal(new AnnPoint(0, 0), new AnnPoint(-3, 7)).ToPointF());
+            Assert.Equal(new PointF(5, 5), AnnDesigner.SnapToDiagonal(new AnnPoint(5, 5), new AnnPoint(5, 9)).ToPointF());
+        }
     }
 }
