@@ -52,16 +52,21 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             return n;
         }
 
+        /// <summary>Puts the control on a form, filling its client area.</summary>
+        public static T OnForm<T>(T control, int width, int height) where T : Control
+        {
+            var form = new Form();
+            form.ClientSize = new Size(width, height);
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.CreateControl();
+            return control;
+        }
+
         /// <summary>A control on a form, as the Owner of designers.</summary>
         public static Control Owner()
         {
-            var form = new Form();
-            form.ClientSize = new Size(200, 200);
-            var owner = new Panel();
-            owner.Dock = DockStyle.Fill;
-            form.Controls.Add(owner);
-            form.CreateControl();
-            return owner;
+            return OnForm(new Panel(), 200, 200);
         }
 
         public static T Designer<T>(AnnContainer container) where T : AnnDesigner, new()

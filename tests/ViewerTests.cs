@@ -44,12 +44,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
         /// <summary>A 200x100 viewer on a form, showing a red 100x50 image.</summary>
         private static InputViewer Viewer()
         {
-            var form = new Form();
-            form.ClientSize = new Size(200, 100);
-            var viewer = new InputViewer();
-            viewer.Dock = DockStyle.Fill;
-            form.Controls.Add(viewer);
-            form.CreateControl();
+            InputViewer viewer = Host.OnForm(new InputViewer(), 200, 100);
             using (var bmp = new Bitmap(100, 50))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
