@@ -49,9 +49,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Example
             AddTool(tools, "Ellipse", new AnnRectangleDrawDesigner(), new AnnEllipseObject(), typeof(AnnRectangleEditDesigner));
             AddTool(tools, "Square", new AnnSquareDrawDesigner(), new AnnRectangleObject(), typeof(AnnSquareEditDesigner));
             AddTool(tools, "Line", new AnnLineDrawDesigner(), new AnnLineObject(), typeof(AnnLineEditDesigner));
-            var ruler = new AnnRulerObject();
-            ruler.Font = new AnnFont(FontFamily.GenericSansSerif, new AnnLength(10f, AnnUnit.Point), FontStyle.Regular);
-            AddTool(tools, "Ruler", new AnnLineDrawDesigner(), ruler, typeof(AnnLineEditDesigner));
+            AddTool(tools, "Ruler", new AnnLineDrawDesigner(), new AnnRulerObject(), typeof(AnnLineEditDesigner));
             AddTool(tools, "Polyline", new AnnPolylineDrawDesigner(), new AnnPolylineObject(), typeof(AnnPolylineEditDesigner));
             AddTool(tools, "Polygon", new AnnPolylineDrawDesigner(), new AnnPolygonObject(), typeof(AnnPolylineEditDesigner));
             AddTool(tools, "Closed curve", new AnnPolylineDrawDesigner(), new AnnClosedCurveObject(), typeof(AnnPolylineEditDesigner));

@@ -31,9 +31,11 @@ namespace Ellalin.Metrology.Controls.Annotations
 		/// <param name="context"></param>
 		protected AnnGroupObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
 		{
-			// After deserialization the handlers are attached again, but they are not run for
-			// objects already in the collection, so their Group is not set here.
+			// The handlers are attached again, but they do not run for the loaded objects, so
+			// their Group is set here.
 			SetObjects((AnnObjectCollection)info.GetValue("Objects", typeof(AnnObjectCollection)));
+			foreach (AnnObject obj in objects)
+				obj.Group = this;
 		}		
 
 		/// <summary>

@@ -90,6 +90,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             var loadedGroup = Assert.IsType<AnnGroupObject>(other.Objects[0]);
             var loadedEllipse = Assert.IsType<AnnEllipseObject>(loadedGroup.Objects[0]);
             Assert.Equal("ellipse", loadedEllipse.Name);
+            Assert.Same(loadedGroup, loadedEllipse.Group);
             Assert.Equal(ellipse.Bounds.ToRectangleF(), loadedEllipse.Bounds.ToRectangleF());
             Assert.Equal(2f, loadedEllipse.Pen.Width.Value);
             Assert.Equal(5f, loadedGroup.Transform.OffsetX);
