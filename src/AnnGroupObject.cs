@@ -32,11 +32,20 @@ namespace Ellalin.Metrology.Controls.Annotations
 		protected AnnGroupObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
 		{
 			// The handlers are attached again, but they do not run for the loaded objects, so
-			// their Group is set here.
+			// their Group is set in OnDeserialized, once the whole graph is loaded.
 			SetObjects((AnnObjectCollection)info.GetValue("Objects", typeof(AnnObjectCollection)));
+		}		
+
+		/// <summary>
+		/// Sets the <see cref="AnnObject.Group"/> of the loaded objects to this group.
+		/// </summary>
+		/// <param name="context"></param>
+		[System.Runtime.Serialization.OnDeserialized]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
 			foreach (AnnObject obj in objects)
 				obj.Group = this;
-		}		
+		}
 
 		/// <summary>
 		/// Serializes the <see cref="AnnGroupObject"/>.

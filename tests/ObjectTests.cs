@@ -70,6 +70,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             ellipse.Bounds = new AnnRectangle(10, 10, 40, 20);
             ellipse.Pen = Host.Pen(Color.Red, 2f);
             ellipse.Name = "ellipse";
+            ellipse.UserData = typeof(AnnRectangleEditDesigner);
             group.Objects.Add(ellipse);
             group.Translate(5, 0);
             var ruler = new AnnRulerObject();
@@ -91,6 +92,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             var loadedEllipse = Assert.IsType<AnnEllipseObject>(loadedGroup.Objects[0]);
             Assert.Equal("ellipse", loadedEllipse.Name);
             Assert.Same(loadedGroup, loadedEllipse.Group);
+            Assert.Equal(typeof(AnnRectangleEditDesigner), loadedEllipse.UserData);
             Assert.Equal(ellipse.Bounds.ToRectangleF(), loadedEllipse.Bounds.ToRectangleF());
             Assert.Equal(2f, loadedEllipse.Pen.Width.Value);
             Assert.Equal(5f, loadedGroup.Transform.OffsetX);
