@@ -140,15 +140,16 @@ namespace Ellalin.Metrology.Controls.Annotations
 			get { return backgroundImage; }
 			set
 			{
-				// The old image is disposed even when the same instance is assigned again, so
-				// clone it before it is disposed.
-				if (backgroundImage != null)
-					backgroundImage.Dispose();
-
+				// The new image is cloned before the old one is disposed, so the same instance can
+				// be assigned again.
+				Image old = backgroundImage;
 				if (value == null)
 					backgroundImage = null;
 				else
 					backgroundImage = value.Clone() as Image;
+
+				if (old != null)
+					old.Dispose();
 			}
 		}
 
@@ -193,7 +194,8 @@ namespace Ellalin.Metrology.Controls.Annotations
 			AnnTransformer xfm = new AnnTransformer(UnitConverter, transform);
 			// The clip covers the bounds after the container transform, converted to pixels. The
 			// previous clip is replaced, not intersected, and g.Restore later brings it back.
-			g.Clip = new Region(xfm.RectangleToPhysical(Bounds).ConvertTo(UnitConverter, AnnUnit.Pixel).ToRectangleF());
+			using (Region clip = new Region(xfm.RectangleToPhysical(Bounds).ConvertTo(UnitConverter, AnnUnit.Pixel).ToRectangleF()))
+				g.Clip = clip;
 
 			// Draw the DrawingObjects event.
 			AnnPaintEventArgs e = new AnnPaintEventArgs(g);

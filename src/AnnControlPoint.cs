@@ -40,9 +40,9 @@ namespace Ellalin.Metrology.Controls.Annotations
                 if ( graphicsPath.IsVisible(testPoint.ToPointF()) )
                     return true;
 
-                // This Pen is created for every test and is not disposed.
-                if ( graphicsPath.IsOutlineVisible(testPoint.ToPointF(), new Pen(Color.Black, 2 * buffer)) )
-                    return true;
+                using ( Pen pen = new Pen(Color.Black, 2 * buffer) )
+                    if ( graphicsPath.IsOutlineVisible(testPoint.ToPointF(), pen) )
+                        return true;
             }
             return false;
         }

@@ -359,6 +359,7 @@ namespace Ellalin.Metrology.Controls.Annotations
 			transformer = new AnnTransformer(UnitConverter, matrix);
 			AnnControlPointCollection controlPoints = this.ControlPoints;
 			AnnPoint[] points = transformer.PointToPhysical(this.ControlPointsLocation);
+			matrix.Dispose();
 			AnnPoint p = new AnnPoint(e.X, e.Y, AnnUnit.Pixel);
 
 			int controlPointIndex = -1;

@@ -165,6 +165,9 @@ namespace Ellalin.Metrology.Controls.Annotations
                 scaleRatio = (rr-l) / (r.Right-r.Left);
             else
                 scaleRatio = (b-t) / (r.Bottom-r.Top);
+            // A side of zero length gives no factor, so a flat group is left as it is.
+            if (float.IsNaN(scaleRatio) || float.IsInfinity(scaleRatio))
+                return;
 
             AnnTransformer transformer = new AnnTransformer(UnitConverter, group.Transform);
             // The same factor is used on both axes, around the fixed point mapped to physical

@@ -203,13 +203,14 @@ namespace Ellalin.Metrology.Controls.Annotations
 			Rectangle invalidRect = Rectangle.Empty;
 			foreach (AnnObject obj in objects) 
 			{
-				Matrix xfm = obj.Transform.Clone();
-				// The child transform comes first, then the given transform. The cloned matrix
-				// here is never disposed.
-				xfm.Multiply(transform, MatrixOrder.Append);
-				// The first child's rectangle is the start, so the union does not reach (0,0).
-				Rectangle childRect = obj.GetInvalidRectangleUsingTransform(xfm);
-				invalidRect = invalidRect.IsEmpty ? childRect : Rectangle.Union(invalidRect, childRect);
+				using (Matrix xfm = obj.Transform.Clone())
+				{
+					// The child transform comes first, then the given transform.
+					xfm.Multiply(transform, MatrixOrder.Append);
+					// The first child's rectangle is the start, so the union does not reach (0,0).
+					Rectangle childRect = obj.GetInvalidRectangleUsingTransform(xfm);
+					invalidRect = invalidRect.IsEmpty ? childRect : Rectangle.Union(invalidRect, childRect);
+				}
 			}
 			return invalidRect;
 		}
@@ -224,11 +225,13 @@ namespace Ellalin.Metrology.Controls.Annotations
 		{
 			foreach (AnnObject obj in objects) 
 			{
-				Matrix xfm = obj.Transform.Clone();
-				// The drawing order follows the same composition as
-				// GetInvalidRectangleUsingTransform.
-				xfm.Multiply(transform, MatrixOrder.Append);
-				obj.Draw(g, xfm);
+				using (Matrix xfm = obj.Transform.Clone())
+				{
+					// The drawing order follows the same composition as
+					// GetInvalidRectangleUsingTransform.
+					xfm.Multiply(transform, MatrixOrder.Append);
+					obj.Draw(g, xfm);
+				}
 			}
 		}
 

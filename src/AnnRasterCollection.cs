@@ -82,10 +82,11 @@ namespace Ellalin.Metrology.Controls.Annotations
 		/// <param name="index"></param>
 		public virtual void RemoveAt(int index)
 		{
-			// Removal goes by value, so with duplicates the first equal item is removed, which may
-			// sit before index. Negative indexes reach the list and throw there.
+			// Negative indexes reach the list and throw there.
 			if(index < list.Count){
-				Remove(list[index]);
+				T item = list[index];
+				list.RemoveAt(index);
+				OnItemRemoved(this, new RasterCollectionEventArgs(item));
 			}
 		}
         /// <summary>

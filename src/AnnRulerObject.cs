@@ -194,6 +194,7 @@ namespace Ellalin.Metrology.Controls.Annotations
             using ( Font f = Font.Create( g , UnitConverter ) )
             using ( Brush b = new SolidBrush(this.Pen.Color) ) 
                 g.DrawString( strLength , f , b , rectLength , format );
+            format.Dispose();
         }
         /// <summary>
         /// Length after the object's transform, in the measurement unit.

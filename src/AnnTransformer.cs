@@ -40,9 +40,11 @@ namespace Ellalin.Metrology.Controls.Annotations
         public AnnPoint[] PointToLogical(AnnPoint[] points)
         {
             // The inverse is taken from a clone so Transform is not changed.
-            Matrix matrix = Transform.Clone();
-            matrix.Invert();
-            return TransformPoints(points, matrix);
+            using (Matrix matrix = Transform.Clone())
+            {
+                matrix.Invert();
+                return TransformPoints(points, matrix);
+            }
         }
 
         public AnnPoint PointToLogical(AnnPoint point)
@@ -63,9 +65,11 @@ namespace Ellalin.Metrology.Controls.Annotations
         public AnnRectangle RectangleToLogical(AnnRectangle rect)
         {
             AnnPoint[] points = new AnnPoint[] {new AnnPoint(rect.Left, rect.Top, rect.Unit), new AnnPoint(rect.Right, rect.Bottom, rect.Unit)};
-            Matrix matrix = Transform.Clone();
-            matrix.Invert();
-            points = TransformPoints(points, matrix);
+            using (Matrix matrix = Transform.Clone())
+            {
+                matrix.Invert();
+                points = TransformPoints(points, matrix);
+            }
             return new AnnRectangle(RectangleF.FromLTRB(points[0].X, points[0].Y, points[1].X, points[1].Y), rect.Unit);
         }
 

@@ -737,8 +737,7 @@ namespace Ellalin.Metrology.Controls.Annotations
 
 			// The pen is 2 * buffer wide so an outline hit is accepted up to buffer pixels on
 			// either side of the line.
-			Pen bufferPen = new Pen( Color.Black, 2 * buffer );
-
+			using ( Pen bufferPen = new Pen( Color.Black, 2 * buffer ) )
 			using ( GraphicsPath path = GetGraphicsPath( AnnGetGraphicsPathMode.HitTest ) )
 			{
 				// The path is moved into container space so testPoint, given in container

@@ -398,8 +398,8 @@ namespace Ellalin.Metrology.Controls.Annotations
         #region protected methods
 
         /// <summary>
-        /// base.OnResize is not called here. Only Fit mode reacts to a resize, by refitting and
-        /// centring; other modes keep their position.
+        /// Only Fit mode reacts to a resize, by refitting and centring; other modes keep their
+        /// position. The Resize event is raised after the refit.
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
@@ -418,6 +418,7 @@ namespace Ellalin.Metrology.Controls.Annotations
                 imageTopLeft = new Point(x, y);
                 this.Invalidate();
             }
+            base.OnResize(e);
         }
 
 
@@ -472,14 +473,15 @@ namespace Ellalin.Metrology.Controls.Annotations
             {
                 case WM_MOUSEWHEEL:
                     // The high word of WParam is the signed wheel delta, for example 120 per
-                    // notch.
-                    int numberOfTextLinesToMove = m.WParam.ToInt32();
+                    // notch. A 64-bit WParam need not be sign-extended, so only its low 32 bits
+                    // are taken.
+                    int numberOfTextLinesToMove = (int)m.WParam.ToInt64();
                     numberOfTextLinesToMove = HiWord(numberOfTextLinesToMove);
 
                     // The high word of LParam is screen Y and the low word is screen X; the names
                     // are swapped, so Point(yPos, xPos) is really (X, Y).
-                    int xPos = HiWord((int)m.LParam.ToInt32());
-                    int yPos = LoWord((int)m.LParam.ToInt32());
+                    int xPos = HiWord((int)m.LParam.ToInt64());
+                    int yPos = LoWord((int)m.LParam.ToInt64());
 
                     Point pt = this.PointToClient(new System.Drawing.Point(yPos, xPos));
 

@@ -49,20 +49,24 @@ namespace Ellalin.Metrology.Controls.Annotations
         {
             // A clone is inverted so the stored matrix is not changed; a singular matrix cannot be
             // inverted.
-            Matrix matrix = transform.Clone();
-            matrix.Invert();
-            PointF[] arrPoint = new PointF[] { point };
-            matrix.TransformPoints(arrPoint);
-            return arrPoint[0];
+            using (Matrix matrix = transform.Clone())
+            {
+                matrix.Invert();
+                PointF[] arrPoint = new PointF[] { point };
+                matrix.TransformPoints(arrPoint);
+                return arrPoint[0];
+            }
         }
 
         public PointF[] PointToLogical(PointF[] points)
         {
-            Matrix matrix = transform.Clone();
-            matrix.Invert();
-            points = points.Clone() as PointF[];
-            matrix.TransformPoints(points);
-            return points;
+            using (Matrix matrix = transform.Clone())
+            {
+                matrix.Invert();
+                points = points.Clone() as PointF[];
+                matrix.TransformPoints(points);
+                return points;
+            }
         }
 
         /// <summary>
@@ -79,9 +83,11 @@ namespace Ellalin.Metrology.Controls.Annotations
         public RectangleF RectangleToLogical(RectangleF rect)
         {
             PointF[] points = new PointF[] { new PointF(rect.Left, rect.Top), new PointF(rect.Right, rect.Bottom) };
-            Matrix matrix = transform.Clone();
-            matrix.Invert();
-            matrix.TransformPoints(points);
+            using (Matrix matrix = transform.Clone())
+            {
+                matrix.Invert();
+                matrix.TransformPoints(points);
+            }
             return RectangleF.FromLTRB(points[0].X, points[0].Y, points[1].X, points[1].Y);
         }
 

@@ -61,6 +61,10 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
                 Assert.True(Host.Is(bmp, 50, 50, Color.Red));
             container.Objects.SendToBack(red, false);
             Assert.Same(red, container.Objects[0]);
+            // Removing by index takes the item at that index, even one held twice.
+            container.Objects.Add(red);
+            container.Objects.RemoveAt(2);
+            Assert.Same(blue, container.Objects[1]);
             Assert.True(container.Objects.Remove(blue));
             Assert.Null(blue.Container);
             container.Objects.Clear();

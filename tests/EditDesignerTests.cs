@@ -78,6 +78,16 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
                 Assert.True(Host.Is(bmp, 100, 115, Color.Red));
                 Assert.True(Host.Is(bmp, 180, 60, Color.Red));
             }
+
+            // A group of one horizontal line has no height to scale by, so its top handle leaves it.
+            var line = new AnnLineObject();
+            line.StartPoint = new AnnPoint(20, 150);
+            line.EndPoint = new AnnPoint(120, 150);
+            var flat = new AnnGroupObject();
+            flat.Objects.Add(line);
+            container.Objects.Add(flat);
+            Host.Drag(Host.Edit<AnnGroupEditDesigner>(container, flat), 70, 150, 70, 130);
+            Assert.Equal(new[] { new PointF(20, 150), new PointF(120, 150) }, new[] { line.StartPoint.ToPointF(), line.EndPoint.ToPointF() });
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             container.BackgroundImage = new Bitmap(200, 200);
             using (Graphics g = Graphics.FromImage(container.BackgroundImage))
                 g.Clear(Color.Yellow);
+            container.BackgroundImage = container.BackgroundImage;
             container.DrawImageBackground = true;
             AnnRectangleObject alone = Rectangle(new AnnRectangle(0.25f, 0.25f, 0.5f, 0.25f, AnnUnit.Inch), Color.Red);
             container.Objects.Add(alone);

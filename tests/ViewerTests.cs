@@ -101,8 +101,10 @@ namespace Ellalin.Metrology.Controls.Annotations.Tests
             // An explicit zoom is ignored while fitting.
             viewer.ZoomImage(4f);
             Assert.Equal(2f, viewer.ScaleFactor);
+            float seen = 0;
+            viewer.Resize += (s, e) => seen = viewer.ScaleFactor;
             viewer.FindForm().ClientSize = new Size(150, 100);
-            Assert.Equal(1.5f, viewer.ScaleFactor);
+            Assert.Equal(1.5f, seen);
             Assert.Equal(new RectangleF(0, 0, 100, 50), viewer.VisibleCanvasRectangle);
             viewer.SizeMode = RasterViewerSizeMode.Normal;
             viewer.ZoomImage(4f);
