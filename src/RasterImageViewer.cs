@@ -475,19 +475,17 @@ namespace Ellalin.Metrology.Controls.Annotations
                     // The high word of WParam is the signed wheel delta, for example 120 per
                     // notch. A 64-bit WParam need not be sign-extended, so only its low 32 bits
                     // are taken.
-                    int numberOfTextLinesToMove = (int)m.WParam.ToInt64();
-                    numberOfTextLinesToMove = HiWord(numberOfTextLinesToMove);
+                    int delta = HiWord((int)m.WParam.ToInt64());
 
-                    // The high word of LParam is screen Y and the low word is screen X; the names
-                    // are swapped, so Point(yPos, xPos) is really (X, Y).
-                    int xPos = HiWord((int)m.LParam.ToInt64());
-                    int yPos = LoWord((int)m.LParam.ToInt64());
+                    // The high word of LParam is screen Y and the low word is screen X.
+                    int yPos = HiWord((int)m.LParam.ToInt64());
+                    int xPos = LoWord((int)m.LParam.ToInt64());
 
-                    Point pt = this.PointToClient(new System.Drawing.Point(yPos, xPos));
+                    Point pt = this.PointToClient(new System.Drawing.Point(xPos, yPos));
 
                     OnMouseWheelRolled(
                         new MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0,
-                        pt.X, pt.Y, numberOfTextLinesToMove));
+                        pt.X, pt.Y, delta));
 
 
                     // The wheel message is consumed and never reaches base.WndProc, so the
@@ -552,7 +550,7 @@ namespace Ellalin.Metrology.Controls.Annotations
             // Order matters because each Prepend applies before what came earlier: points are
             // scaled first, shifted by half a scaled pixel, then moved to imageTopLeft.
             transform.Reset();
-            transform.Translate((float)this.imageTopLeft.X, (float)this.imageTopLeft.Y, Drawing2D.MatrixOrder.Prepend);
+            transform.Translate(this.imageTopLeft.X, this.imageTopLeft.Y, Drawing2D.MatrixOrder.Prepend);
             transform.Translate(this.scaleFactor * PixelCenterOffset, this.scaleFactor * PixelCenterOffset, Drawing2D.MatrixOrder.Prepend);
             transform.Scale(this.scaleFactor, this.scaleFactor);
 
@@ -708,12 +706,12 @@ namespace Ellalin.Metrology.Controls.Annotations
             {
                 // newCenter is in image pixels. In Fit mode the request is ignored so the fitted
                 // centring stays in place.
-                float xOffset = ((this.ClientSize.Width / 2) - (((float)(newCenter.X) * this.scaleFactor)));
-                float yOffset = (((this.ClientSize.Height / 2) - ((float)(newCenter.Y) * this.scaleFactor)));
+                float xOffset = ((this.ClientSize.Width / 2) - ((newCenter.X * this.scaleFactor)));
+                float yOffset = (((this.ClientSize.Height / 2) - (newCenter.Y * this.scaleFactor)));
 
                 imageTopLeft = new System.Drawing.Point(
-                    (int)Math.Round((float)xOffset),
-                    (int)Math.Round((float)yOffset));
+                    (int)Math.Round(xOffset),
+                    (int)Math.Round(yOffset));
 
                 this.Invalidate();
             }
@@ -760,21 +758,20 @@ namespace Ellalin.Metrology.Controls.Annotations
             if (!allowTransformations)
                 return;
 
-            bool NextZoomFound = false;
-            float NextZoom = 0;
-            float existingscaleFactor = scaleFactor;
+            bool nextZoomFound = false;
+            float nextZoom = 0;
             for (int i = 0; i < zooms.Length; i++)
             {
-                if (zooms[i] > existingscaleFactor)
+                if (zooms[i] > scaleFactor)
                 {
-                    NextZoomFound = true;
-                    NextZoom = zooms[i];
+                    nextZoomFound = true;
+                    nextZoom = zooms[i];
                     break;
                 }
             }
-            if (NextZoomFound)
+            if (nextZoomFound)
             {
-                ZoomImage(NextZoom);
+                ZoomImage(nextZoom);
             }
         }
 
@@ -783,33 +780,32 @@ namespace Ellalin.Metrology.Controls.Annotations
             if (!allowTransformations)
                 return;
 
-            bool PreviousZoomFound = false;
-            float PreviousZoom = 0;
-            float existingscaleFactor = scaleFactor;
+            bool previousZoomFound = false;
+            float previousZoom = 0;
             for (int i = 0; i < zooms.Length; i++)
             {
                 // Picks the level just below the first one at or above the scale, or the last
                 // level when the scale is above all of them. At or below the first level it finds
                 // nothing.
-                if (zooms[i] >= existingscaleFactor)
+                if (zooms[i] >= scaleFactor)
                 {
                     if (i != 0)
                     {
-                        PreviousZoomFound = true;
-                        PreviousZoom = zooms[i - 1];
+                        previousZoomFound = true;
+                        previousZoom = zooms[i - 1];
                     }
                     break;
                 }
-                else if (i == zooms.Length - 1 && zooms[i] < existingscaleFactor)
+                else if (i == zooms.Length - 1 && zooms[i] < scaleFactor)
                 {
-                    PreviousZoomFound = true;
-                    PreviousZoom = zooms[i];
+                    previousZoomFound = true;
+                    previousZoom = zooms[i];
                     break;
                 }
             }
-            if (PreviousZoomFound)
+            if (previousZoomFound)
             {
-                ZoomImage(PreviousZoom);
+                ZoomImage(previousZoom);
             }
         }
 
@@ -846,25 +842,23 @@ namespace Ellalin.Metrology.Controls.Annotations
             if (this.sizeMode != RasterViewerSizeMode.Normal)
                 this.sizeMode = RasterViewerSizeMode.Normal;
 
-            // The offset for top is stored in xOffset and the offset for left in yOffset; they are
-            // swapped back into the Point below. Either way the rectangle's corner lands at client
-            // 0,0.
-            float xOffset;
-            if (rg.Top == 0)
-                xOffset = rg.Top * newScaleFactor;
-            else
-                xOffset = 0 - (rg.Top * newScaleFactor);
-
+            // The rectangle's top-left corner lands at client 0,0.
             float yOffset;
-            if (rg.Left == 0)
-                yOffset = rg.Left * newScaleFactor;
+            if (rg.Top == 0)
+                yOffset = rg.Top * newScaleFactor;
             else
-                yOffset = 0 - (rg.Left * newScaleFactor);
+                yOffset = 0 - (rg.Top * newScaleFactor);
+
+            float xOffset;
+            if (rg.Left == 0)
+                xOffset = rg.Left * newScaleFactor;
+            else
+                xOffset = 0 - (rg.Left * newScaleFactor);
 
             scaleFactor = newScaleFactor;
             imageTopLeft = new Point(
-                (int)Math.Round(yOffset, 0),
-                (int)Math.Round(xOffset, 0));
+                (int)Math.Round(xOffset, 0),
+                (int)Math.Round(yOffset, 0));
 
             this.Invalidate();
         }
@@ -877,7 +871,7 @@ namespace Ellalin.Metrology.Controls.Annotations
         /// <returns></returns>
         public RectangleF GetImageRectangle(Rectangle rect)
         {
-            return GetImageRectangle(System.Drawing.RectangleF.FromLTRB((float)rect.Left, (float)rect.Top, (float)rect.Right, (float)rect.Bottom));
+            return GetImageRectangle(System.Drawing.RectangleF.FromLTRB(rect.Left, rect.Top, rect.Right, rect.Bottom));
         }
 
         /// <summary>
