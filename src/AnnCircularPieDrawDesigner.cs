@@ -60,13 +60,13 @@ namespace Ellalin.Metrology.Controls.Annotations
                 AnnPieObject pie = DrawObject as AnnPieObject;
 
                 AnnPoint point = GetLogicalAnnPoint(e.X, e.Y, AnnUnit.Pixel);
-                float ratio = AnnDrawingHelper.FindAngle(startPoint, point);
+                float angle = AnnDrawingHelper.FindAngle(startPoint, point);
 
                 if (needFirstSide)
-                    pie.StartAngle = ratio;
+                    pie.StartAngle = angle;
                 else
                 {
-                    pie.SetAnglesFromStartAndEnd(pie.StartAngle, ratio);
+                    pie.SetAnglesFromStartAndEnd(pie.StartAngle, angle);
                 }
 
                 // The radius follows the distance to the cursor, which keeps the bounds a square

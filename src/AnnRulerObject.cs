@@ -86,20 +86,20 @@ namespace Ellalin.Metrology.Controls.Annotations
             float ly = (physicalEndPoint.Y - physicalStartPoint.Y) / rulerLength;  //  normalized y direction
             // The perpendicular is the direction turned 90 degrees, as (-ly, lx) used as the x and
             // y offsets.
-            float uy = -ly;  //  normalized y direction
-            float ux = lx;  // normalized x direction
+            float ux = -ly;  //  perpendicular x direction
+            float uy = lx;  // perpendicular y direction
             if ( showGauge )
             {
                 float gaugeLength = this.gaugeLength.Converted( UnitConverter , AnnUnit.Pixel );
 
                 gp.StartFigure();
                 // The gauge spans the gauge length on each side of the start point.
-                gp.AddLine(physicalStartPoint.X + uy * gaugeLength, physicalStartPoint.Y + ux * gaugeLength,
-                    physicalStartPoint.X - uy * gaugeLength, physicalStartPoint.Y - ux * gaugeLength);  // line2 perpendicular to length measurement line and center at (x1,y1)
+                gp.AddLine(physicalStartPoint.X + ux * gaugeLength, physicalStartPoint.Y + uy * gaugeLength,
+                    physicalStartPoint.X - ux * gaugeLength, physicalStartPoint.Y - uy * gaugeLength);  // line perpendicular to length measurement line and centered at the start point
 
                 gp.StartFigure();
-                gp.AddLine(physicalEndPoint.X + uy * gaugeLength, physicalEndPoint.Y + ux * gaugeLength,
-                    physicalEndPoint.X - uy * gaugeLength, physicalEndPoint.Y - ux * gaugeLength);  // line perpendicular to length measurement line and centered at the end point
+                gp.AddLine(physicalEndPoint.X + ux * gaugeLength, physicalEndPoint.Y + uy * gaugeLength,
+                    physicalEndPoint.X - ux * gaugeLength, physicalEndPoint.Y - uy * gaugeLength);  // line perpendicular to length measurement line and centered at the end point
             }
 
             if (showTickMarks)
@@ -126,18 +126,17 @@ namespace Ellalin.Metrology.Controls.Annotations
                     float y = physicalStartPoint.Y + ly*pos;
 
                     gp.StartFigure();
-                    gp.AddLine(x + uy * length, y + ux * length,
-                        x - uy * length, y - ux * length);
+                    gp.AddLine(x + ux * length, y + uy * length,
+                        x - ux * length, y - uy * length);
 
-                    float smallLength = smallTickRatio;
                     for (float smallPos = pos; largeTickInterval/10f >= tooDenseValue && smallPos < rulerLength && smallPos < pos + largeTickInterval; smallPos += largeTickInterval/10f)
                     {
                         x = physicalStartPoint.X + lx*smallPos;
                         y = physicalStartPoint.Y + ly*smallPos;
 
                         gp.StartFigure();
-                        gp.AddLine(x + uy * length * smallLength, y + ux * length * smallLength,
-                            x - uy * length * smallLength, y - ux * length * smallLength);
+                        gp.AddLine(x + ux * length * smallTickRatio, y + uy * length * smallTickRatio,
+                            x - ux * length * smallTickRatio, y - uy * length * smallTickRatio);
                     }
                 }
             }
