@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using PointF = System.Drawing.PointF;
 
 namespace Ellalin.Metrology.Controls.Annotations
 {

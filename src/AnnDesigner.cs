@@ -229,8 +229,8 @@ namespace Ellalin.Metrology.Controls.Annotations
             // Rounds to the nearest multiple of increment in physical pixels. With increment 1,
             // 10.6 becomes 11; with increment 0.5, 10.6 becomes 10.5. An increment of zero gives
             // NaN.
-            float x = (float)(Math.Round((double)(point.X / increment)) * increment);
-            float y = (float)(Math.Round((double)(point.Y / increment)) * increment);
+            float x = (float)(Math.Round(point.X / increment) * increment);
+            float y = (float)(Math.Round(point.Y / increment) * increment);
             
             return trans.PointToLogical(new AnnPoint(x, y).ConvertTo(converter, oldUnit));
         }
@@ -246,7 +246,7 @@ namespace Ellalin.Metrology.Controls.Annotations
             // allowed direction at the same distance from the start.
             float angle = AnnDrawingHelper.FindAngle(startPoint, endPoint);
             // With increment 45, an angle of 50 rounds to 45 and an angle of 70 rounds to 90.
-            angle = (float)(Math.Round((double)(angle / increment)) * increment);
+            angle = (float)(Math.Round(angle / increment) * increment);
             float length = AnnDrawingHelper.FindLength(startPoint, endPoint).Value;
 
             return trans.PointToLogical(AnnDrawingHelper.FindPoint(startPoint, angle, length));

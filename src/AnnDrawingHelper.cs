@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using PointF = System.Drawing.PointF;
 
 namespace Ellalin.Metrology.Controls.Annotations
 {

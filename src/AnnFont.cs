@@ -31,8 +31,7 @@ namespace Ellalin.Metrology.Controls.Annotations
         public virtual Font Create(Graphics g, AnnUnitConverter converter)
         {
             float fontSize = this.size.Converted(converter, AnnUnit.Point);
-            Font font = new Font(this.familyName, fontSize, this.style);
-            return font;
+            return new Font(this.familyName, fontSize, this.style);
         }
 
         public virtual AnnSize GetStringSize(string str, Graphics g, AnnUnitConverter converter)

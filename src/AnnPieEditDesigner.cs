@@ -27,10 +27,8 @@ namespace Ellalin.Metrology.Controls.Annotations
                 AnnPoint[] cp = new AnnPoint[base.ControlPointCount+2];
                 base.ControlPointsLocation.CopyTo(cp, 2);
                 AnnPieObject pie = EditObject as AnnPieObject;
-                AnnPoint startpt = pie.GetPoint(pie.StartAngle);
-                AnnPoint endpt = pie.GetPoint(pie.StartAngle+pie.SweepAngle);
-                cp[0] = startpt;
-                cp[1] = endpt;
+                cp[0] = pie.GetPoint(pie.StartAngle);
+                cp[1] = pie.GetPoint(pie.StartAngle+pie.SweepAngle);
                 return cp;
             }
         }

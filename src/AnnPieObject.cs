@@ -153,10 +153,9 @@ namespace Ellalin.Metrology.Controls.Annotations
 			if ( angle < 0 )
 				y = -y;
 
-			AnnPoint p = Origin;
 			// The point stays in the Bounds unit, unlike the pixel-space path, so callers mixing
 			// the two must convert.
-			return new AnnPoint( p.X + x, Origin.Y + y, b.Unit );
+			return new AnnPoint( Origin.X + x, Origin.Y + y, b.Unit );
 		}
 		#endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using PointF = System.Drawing.PointF;
 
 namespace Ellalin.Metrology.Controls.Annotations
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using PointF = System.Drawing.PointF;
-using RectangleF = System.Drawing.RectangleF;
 
 namespace Ellalin.Metrology.Controls.Annotations
 {

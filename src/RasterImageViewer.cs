@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using Drawing2D = System.Drawing.Drawing2D;
 using Imaging = System.Drawing.Imaging;
-using PointF = System.Drawing.PointF;
 
 namespace Ellalin.Metrology.Controls.Annotations
 {
